@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ShopTopPanelSwitcher : MonoBehaviour
+{
+	public Image[] buttonsImages;
+	public GameObject[] panels;
+
+	public Sprite activatedImage;
+	public Sprite notActivatedImage;
+	private void Awake()
+	{
+		SelectPanel(0);
+	}
+
+	/// <summary>
+	/// Buttons and panels pair by index, so panels needs at least as many entries as buttonsImages.
+	/// Only the panel at id stays on.
+	/// </summary>
+	public void SelectPanel(int id)
+	{
+		for (int i = 0; i < buttonsImages.Length; i++)
+		{
+			panels[i].SetActive(false);
+			buttonsImages[i].sprite = notActivatedImage;
+		}
+		panels[id].SetActive(true);
+		buttonsImages[id].sprite = activatedImage;
+	}
+}
