@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class BotGenerator : MonoBehaviour
+{
+    public enum BotType
+    {
+        civil,
+        terrorist,
+        hostage,
+        swat
+    }
+}
