@@ -93,6 +93,18 @@ public class Bot : MonoBehaviour {
             penaltyPanel.ShowPenalty("Civil");
             MissionController.instance.KillCivil();
         }
+
+        switch (type) {
+            case BotGenerator.BotType.terrorist:
+                MissionController.instance.OnTerroristDown();
+                break;
+            case BotGenerator.BotType.hostage:
+                MissionController.instance.OnHostageDown();
+                break;
+            case BotGenerator.BotType.swat:
+                MissionController.instance.OnSwatDown();
+                break;
+        }
     }
 
 
@@ -150,8 +162,9 @@ public class Bot : MonoBehaviour {
                     transform.rotation = Quaternion.Slerp(transform.rotation, rotate, Time.deltaTime * turnSpeed);
 
                     // Damage equals the frame time, so the target loses 1 hp per second of fire;
-                    // the default 12 hp lasts about 12 seconds.
-                    shootTarget.DamageBot(Time.deltaTime);
+                    // the default 12 hp lasts about 12 seconds. The shooter passes itself, so a
+                    // hostage can split the damage among its shooters.
+                    shootTarget.DamageBot(Time.deltaTime, this);
                 }
                 else {
                     // With no target point the bot waits after its target dies; otherwise it runs

@@ -54,7 +54,6 @@ public class Hostage : Bot
                 break;
             case State.dead:
                 animator.SetTrigger("Die");
-                DieEvent();
                 break;
             case State.run:
                 isRunningAway = true;
@@ -92,7 +91,7 @@ public class Hostage : Bot
     public override void Die()
     {
         base.Die();
-        // Guards against firing the death trigger and DieEvent twice.
+        // base.Die() has already raised DieEvent; this only moves the hostage's own state to dead.
         if(myState!= State.dead)
         SetState(State.dead);
     }
@@ -106,7 +105,7 @@ public class Hostage : Bot
         {
             // Damage is split by the number of distinct shooters: two shooters dealing 10 each
             // remove 5 each. With no shooter recorded the count is 0 and the division gives
-            // infinity.
+            // infinity; shooting bots always pass themselves.
             hp -= dmg / countOfShooters.Count;
             if (hp<=0)
             {

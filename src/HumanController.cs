@@ -149,5 +149,6 @@ public class HumanController : MonoBehaviour
 
         rigid.isKinematic = false;
         rigid.velocity = velocity;
+        StartCoroutine(DeathCoroutine());
     }
 }

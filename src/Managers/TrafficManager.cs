@@ -116,6 +116,11 @@ namespace Managers
                     SpawnParkedCar();
                 }
 
+                if (humansParentTransform.childCount < maxHumans)
+                {
+                    SpawnHuman();
+                }
+
                 yield return new WaitForSeconds(spawnDelay);
             }
         }
