@@ -200,9 +200,10 @@ public class Bot : MonoBehaviour {
 
     public void SetState(State state) {
 
-        // Re-entering the current state is ignored, so entry actions such as SetDestination or the
-        // particle start do not repeat.
-        if (state == this.state) {
+        // Re-entering the current state is ignored, so entry actions such as the particle start do
+        // not repeat. Run may be entered again: the state starts at run, and Start must still set
+        // the destination.
+        if (state == this.state && state != State.run) {
             return;
         }
 

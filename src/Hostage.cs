@@ -104,9 +104,8 @@ public class Hostage : Bot
         if (hp > 0)
         {
             // Damage is split by the number of distinct shooters: two shooters dealing 10 each
-            // remove 5 each. With no shooter recorded the count is 0 and the division gives
-            // infinity; shooting bots always pass themselves.
-            hp -= dmg / countOfShooters.Count;
+            // remove 5 each. With no shooter recorded, as for the player's shots, it is taken whole.
+            hp -= dmg / Mathf.Max(countOfShooters.Count, 1);
             if (hp<=0)
             {
                 Die();

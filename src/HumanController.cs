@@ -118,12 +118,12 @@ public class HumanController : MonoBehaviour
         
         }
         
-        return wp.position;
+        return wp != null ? wp.position : transform.position;
     }
 
     private void DeathHappened(Vector3 pos)
     {
-        NewDestination(true);
+        nav.SetDestination(NewDestination(true));
         // Fear lasts 20 seconds, counted down in Update.
         fearTimer = 20f;
 

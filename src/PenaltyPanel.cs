@@ -12,6 +12,7 @@ public class PenaltyPanel : MonoBehaviour
 
 	private void Awake()
 	{
+		instance = this;
 		panel.SetActive(false);
 	}
 

@@ -37,9 +37,9 @@ public class RestoreMeshBaker : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Bakes each baker's objsToMesh in chunks of Count / separator, then moves to the next baker.
-	/// With 23 objects and separator 5, col = 4 and razn = 3, giving chunks 0-3 up to 16-19, then
-	/// 20-22. separator must not be zero.
+	/// Bakes each baker's objsToMesh in chunks of Count / separator (at least one object), then moves
+	/// to the next baker. With 23 objects and separator 5, col = 4, giving chunks 0-3 up to 16-19,
+	/// then 20-22. separator must not be zero.
 	/// </summary>
 	IEnumerator startdir(MB3_MultiMeshBaker[] mbd,int numparent, int part)
     {
@@ -48,15 +48,14 @@ public class RestoreMeshBaker : MonoBehaviour
 
 		List<GameObject> gototogrb = mbd[numparent].GetComponentInParent<MB3_TextureBaker>().objsToMesh;
 
-		int col = gototogrb.Count / separator;
-		int razn = gototogrb.Count - (col * separator);
+		int col = Mathf.Max(gototogrb.Count / separator, 1);
 
 		int lastcount = col + part;
 
 
 		if (lastcount > gototogrb.Count)
 		{
-			lastcount = part + razn;
+			lastcount = gototogrb.Count;
 		}
 
 		for (int l = part; l < lastcount;l++)

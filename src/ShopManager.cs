@@ -22,9 +22,9 @@ public class ShopManager : MonoBehaviour
 
         public int GetPrice() // Возвращает цену для предложения что купить
         {
-            // Stops offering a price one level before the end of the price array: with 10 prices,
-            // levels 9 and above show 0.
-            if(curLvl+1<upgradePrices.Length) // Проверка, можем мы еще улучшить уровень
+            // Offers the price of the next level while the price array has one: with 10 prices,
+            // levels 10 and above show 0.
+            if(curLvl<upgradePrices.Length) // Проверка, можем мы еще улучшить уровень
                    return upgradePrices[curLvl];
             return 0;
         }

@@ -49,9 +49,9 @@ public class SmartBulletCam : MonoBehaviour
 	{
 		target = null;
 		isShowing = false;
-		// gunCam, turned off in ShowBullet, is not turned back on here.
 		cam.enabled = false;
 		fpsCam.enabled = true;
+		gunCam.enabled = true;
 	}
 
 	/// <summary>

@@ -49,8 +49,11 @@ public class StickManController : MonoBehaviour
 	private void Update()
 	{
 
-		// This reads enemyPoints even when isEnemy is false.
-		target = StickManGenerator.Instance.enemyPoints[currentPoint];
+		// Only an enemy follows the patrol route; any other keeps the target it was given.
+		if (isEnemy == true)
+		{
+			target = StickManGenerator.Instance.enemyPoints[currentPoint];
+		}
 
 		currentDistance = Vector3.Distance(transform.position, StickManGenerator.Instance.enemyPoints[currentPoint].position);
 

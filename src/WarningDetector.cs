@@ -64,7 +64,7 @@ public class WarningDetector : MonoBehaviour
             Physics.Raycast(toTargetRay, out hit);
             Physics.SphereCast(toTargetRay, 0.5f, out hit);
 
-            if (hit.transform == null) return;
+            if (hit.transform == null) continue;
             // A candidate counts as visible only when its own transform is hit; a hit on a child
             // collider's transform skips it.
             if (hit.transform.gameObject != bots[i].transform.gameObject) continue;
@@ -72,14 +72,18 @@ public class WarningDetector : MonoBehaviour
             switch (detectionType)
             {
                 case DetectionType.terrorist:
-                    var tBot = bots.FirstOrDefault(bot => bot.isEnemyShouldTargetThisBot());
-                    if (tBot != null)
-                        botScript.Shoot(tBot);
+                    if (bots[i].isEnemyShouldTargetThisBot())
+                    {
+                        botScript.Shoot(bots[i]);
+                        return;
+                    }
                     break;
                 case DetectionType.swat:
-                    var sBot = bots.FirstOrDefault(bot => bot.isSwatShouldTargetThisBot());
-                    if (sBot != null)
-                        botScript.Shoot(sBot);
+                    if (bots[i].isSwatShouldTargetThisBot())
+                    {
+                        botScript.Shoot(bots[i]);
+                        return;
+                    }
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();

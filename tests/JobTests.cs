@@ -92,6 +92,7 @@ public class JobTests : Play
         Object.FindObjectOfType<UI_MenuController>().OpenShop();
         Find<ShopTopPanelSwitcher>("ShopTabs").SelectPanel(1);
         var shop = Find<ShopManager>("ShopManager");
+        Assert.Equal("500", TextOf("ZoomCost"));
 
         shop.UpgradeLevelUp(0);
         Assert.Equal("950", TextOf("MoneyText"));
@@ -238,6 +239,7 @@ public class JobTests : Play
         Engine.Run(1f);
         Assert.False(Find<Camera>("BulletCam").enabled);
         Assert.True(Find<Camera>("FPS").enabled);
+        Assert.True(Find<Camera>("GunCam").enabled);
     }
 
     [Fact]
@@ -294,6 +296,15 @@ public class JobTests : Play
             loops += last == 4 && boss.currentPoint == 0 ? 1 : 0;
         }
         Assert.True(loops > 0);
+
+        var walker = new GameObject("Walker");
+        walker.AddComponent<NavMeshAgent>();
+        walker.AddComponent<Animator>();
+        var civilian = walker.AddComponent<StickManController>();
+        civilian.target = Find<Transform>("CivilPoint");
+        Engine.Run(10f);
+        Assert.Same(Find<Transform>("CivilPoint"), civilian.target);
+        Assert.Equal(civilian.target.position, walker.transform.position);
     }
 
     [Fact]

@@ -151,10 +151,12 @@ public class BotRuleTests : Play
         Bot terrorist = Find<Bot>("Terrorist"), swat = Find<Bot>("Swat");
         int deaths = 0;
         hostage.DieHandler += bot => deaths++;
+        hostage.DamageBot(2f);
+        Assert.Equal(10f, Field<float>(hostage, "hp"));
         hostage.DamageBot(1f, terrorist);
         hostage.DamageBot(1f, swat);
         hostage.DamageBot(1f, terrorist);
-        Assert.Equal(10.5f - 0.5f, Field<float>(hostage, "hp"));
+        Assert.Equal(9f - 0.5f - 0.5f, Field<float>(hostage, "hp"));
 
         hostage.DamageBot(100f, swat);
         Assert.Equal(1, deaths);
@@ -195,6 +197,22 @@ public class BotRuleTests : Play
 
         Assert.Null(Find<Bot>("Terrorist").shootTarget);
         Assert.Null(Find<Bot>("Swat").shootTarget);
+    }
+
+    [Fact]
+    public void Detector_ShootsTheFoeInSight_NotASuitableOneBehindCover()
+    {
+        PlayerPrefs.SetInt("SelectedDifficult", 1);
+        SceneManager.LoadScene("Game");
+        Engine.Frame();
+        Find<Hostage>("Hostage").isRunningAway = true;
+        var cover = new GameObject("Cover");
+        cover.transform.position = new Vector3(-3, 1, 0);
+        cover.AddComponent<SphereCollider>().radius = 1f;
+        Engine.Run(2f);
+
+        Assert.Same(Find<Bot>("Swat"), Find<Bot>("Terrorist").shootTarget);
+        Assert.Empty(Find<Hostage>("Hostage").countOfShooters);
     }
 }
 
@@ -314,6 +332,21 @@ public class TrafficRuleTests : Play
     }
 
     [Fact]
+    public void Pedestrian_WithNoWaypointAheadOrBehind_StandsWithoutAnError()
+    {
+        Mission(1);
+        var spot = new Vector3(0, 0, -80);
+        for (int i = 0; i < 3; i++)
+            Find<Transform>("Walkway" + i).position = spot;
+        TrafficManager.Instance.SpawnDeadHuman(spot, Quaternion.identity);
+        Engine.Run(1f);
+
+        Assert.Contains("Null wp", log.ToString());
+        Assert.DoesNotContain("NullReferenceException", log.ToString());
+        Assert.Contains(Object.FindObjectsOfType<HumanController>(), h => h.transform.position == spot);
+    }
+
+    [Fact]
     public void Pedestrian_FallsWhenHit_ThenVanishes()
     {
         Mission(1);
@@ -328,6 +361,25 @@ public class TrafficRuleTests : Play
         Assert.False(human.GetComponent<Collider>().enabled);
         Engine.Run(7f);
         Assert.True(human == null);
+    }
+}
+
+public class MeshBakingRuleTests : Play
+{
+    [Theory]
+    [InlineData(13, 5)]
+    [InlineData(2, 3)]
+    public void MeshBaking_BakesEveryObject_WhateverTheChunks(int objects, int separator)
+    {
+        Mission(1);
+        var restore = Find<RestoreMeshBaker>("MeshBaker");
+        restore.separator = separator;
+        Object.FindObjectOfType<MB3_TextureBaker>().objsToMesh = Enumerable.Range(0, objects).Select(i => new GameObject("Part" + i)).ToList();
+        restore.Bake();
+        Engine.Run(3f);
+
+        Assert.Equal(objects, Object.FindObjectOfType<MB3_MultiMeshBaker>().combined.Distinct().Count());
+        Assert.False(Shown("CityLoadingCanvas"));
     }
 }
 
