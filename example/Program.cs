@@ -118,15 +118,14 @@ public static class Program
             return;
         }
         foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
-            for (Type t = script.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                FieldInfo field = t.GetField(fieldName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (field == null)
-                    continue;
-                field.SetValue(script, Value(value, field.FieldType));
-                Engine.Frame();
-                return;
-            }
+        {
+            FieldInfo field = Scenes.FieldOf(script, fieldName);
+            if (field == null)
+                continue;
+            field.SetValue(script, Value(value, field.FieldType));
+            Engine.Frame();
+            return;
+        }
         Console.WriteLine("No such field: " + objectName + " " + fieldName);
     }
 

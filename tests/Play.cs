@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -39,14 +38,5 @@ public abstract class Play
 
     protected static string TextOf(string name) => Find<Text>(name).text;
 
-    protected static T Field<T>(object target, string name)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-                return (T)f.GetValue(target);
-        }
-        throw new MissingFieldException(target.GetType().Name, name);
-    }
+    protected static T Field<T>(object target, string name) => (T)Scenes.FieldOf(target, name).GetValue(target);
 }

@@ -48,12 +48,12 @@ namespace UnityEngine
     /// <summary>Remembers the parameters and triggers that it is given.</summary>
     public class Animator : Behaviour
     {
-        [NonSerialized] readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         [NonSerialized] readonly HashSet<string> triggers = new HashSet<string>();
 
-        public void SetFloat(string name, float value) => floats[name] = value;
-
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
+        /// <summary>Nothing is animated here, so a parameter has no effect.</summary>
+        public void SetFloat(string name, float value)
+        {
+        }
 
         public void SetTrigger(string name) => triggers.Add(name);
 

@@ -436,8 +436,6 @@ namespace UnityEngine
         public static float time => (float)Engine.time;
 
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
-
-        public static float realtimeSinceStartup => (float)Engine.realtime;
     }
 
     public static class PlayerPrefs
@@ -465,9 +463,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random random = new System.Random();
-
-        public static void InitState(int seed) => random = new System.Random(seed);
+        static readonly System.Random random = new System.Random();
 
         public static float value => (float)random.NextDouble();
 
