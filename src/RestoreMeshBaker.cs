@@ -8,22 +8,22 @@ public class RestoreMeshBaker : MonoBehaviour
 
 	[SerializeField] private GameObject canvasLoading;
 
-	MB3_MultiMeshBaker[] mbd;
+	MB3_MultiMeshBaker[] bakers;
 
 	public int separator;
 
 
 
-	List<GameObject> Nextpart=new List<GameObject>();
+	List<GameObject> chunk=new List<GameObject>();
 	public GameObject outres;
 
 	int с;
 
 	private void Awake()
 	{
-		// The loading canvas stays up until startdir has baked every baker.
+		// The loading canvas stays up until BakeInChunks has baked every baker.
 		canvasLoading.SetActive(true);
-		mbd = go.GetComponentsInChildren<MB3_MultiMeshBaker>();
+		bakers = go.GetComponentsInChildren<MB3_MultiMeshBaker>();
 	}
 
 
@@ -32,61 +32,61 @@ public class RestoreMeshBaker : MonoBehaviour
 
 		
 
-		StartCoroutine(startdir(mbd,0,0));
+		StartCoroutine(BakeInChunks(bakers,0,0));
 		
 	}
 
 	/// <summary>
 	/// Bakes each baker's objsToMesh in chunks of Count / separator (at least one object), then moves
-	/// to the next baker. With 23 objects and separator 5, col = 4, giving chunks 0-3 up to 16-19,
+	/// to the next baker. With 23 objects and separator 5, chunkSize = 4, giving chunks 0-3 up to 16-19,
 	/// then 20-22. separator must not be zero.
 	/// </summary>
-	IEnumerator startdir(MB3_MultiMeshBaker[] mbd,int numparent, int part)
+	IEnumerator BakeInChunks(MB3_MultiMeshBaker[] bakers,int bakerIndex, int part)
     {
 		// Realtime wait, so baking goes on even when timeScale is 0.
 		yield return new WaitForSecondsRealtime(0.1f);
 
-		List<GameObject> gototogrb = mbd[numparent].GetComponentInParent<MB3_TextureBaker>().objsToMesh;
+		List<GameObject> objectsToMesh = bakers[bakerIndex].GetComponentInParent<MB3_TextureBaker>().objsToMesh;
 
-		int col = Mathf.Max(gototogrb.Count / separator, 1);
+		int chunkSize = Mathf.Max(objectsToMesh.Count / separator, 1);
 
-		int lastcount = col + part;
+		int chunkEnd = chunkSize + part;
 
 
-		if (lastcount > gototogrb.Count)
+		if (chunkEnd > objectsToMesh.Count)
 		{
-			lastcount = gototogrb.Count;
+			chunkEnd = objectsToMesh.Count;
 		}
 
-		for (int l = part; l < lastcount;l++)
+		for (int l = part; l < chunkEnd;l++)
         {
 
-			Nextpart.Add(gototogrb[l]);
+			chunk.Add(objectsToMesh[l]);
 
 		}
 
-		mbd[numparent].AddDeleteGameObjects(Nextpart.ToArray(), null, true);
+		bakers[bakerIndex].AddDeleteGameObjects(chunk.ToArray(), null, true);
 
-		mbd[numparent].Apply();
+		bakers[bakerIndex].Apply();
 
-		part = col + part;
+		part = chunkSize + part;
 		// The chunk list is shared, so it is cleared after each Apply.
-		Nextpart.Clear();
+		chunk.Clear();
 
 
-		if (part < gototogrb.Count )
+		if (part < objectsToMesh.Count )
 		{
-			StartCoroutine(startdir(mbd,numparent,part));
+			StartCoroutine(BakeInChunks(bakers,bakerIndex,part));
 
 		}
 		else
         {
-			numparent++;
+			bakerIndex++;
 			part = 0;
-			if (numparent < mbd.Length)
+			if (bakerIndex < bakers.Length)
 			{
 				
-				StartCoroutine(startdir(mbd, numparent, part));
+				StartCoroutine(BakeInChunks(bakers, bakerIndex, part));
 
 			}
 			else
@@ -101,17 +101,17 @@ public class RestoreMeshBaker : MonoBehaviour
 	}
 
 
-    IEnumerator start(MB3_MultiMeshBaker[] vars,int i)
+    IEnumerator BakeEachWhole(MB3_MultiMeshBaker[] vars,int i)
     {
 
 		yield return new WaitForSeconds(2);
-		mbd[i].AddDeleteGameObjects(mbd[i].GetComponentInParent<MB3_TextureBaker>().objsToMesh.ToArray(), null, true);
-		mbd[i].Apply();
+		bakers[i].AddDeleteGameObjects(bakers[i].GetComponentInParent<MB3_TextureBaker>().objsToMesh.ToArray(), null, true);
+		bakers[i].Apply();
 
-		if (i + 1 < mbd.Length)
+		if (i + 1 < bakers.Length)
 		{
 			i++;
-			StartCoroutine(start(vars,i));
+			StartCoroutine(BakeEachWhole(vars,i));
 		}
 		else
         {
