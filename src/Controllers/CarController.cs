@@ -82,7 +82,7 @@ namespace Controllers
 
         private Waypoint currentWaypoint;
 
-        private int isBrakeZone;
+        private int brakeZoneCount;
         private bool isDangerZone;
         private bool isStopZone;
 
@@ -154,7 +154,7 @@ namespace Controllers
             if (Mathf.Abs(angle) > 15f)
                 speed = inMaxTurnSpeed * inMaxTurnSpeed;
 
-            if (isBrakeZone>0)
+            if (brakeZoneCount>0)
                 speed = Mathf.Min(speed, maxBrakeZoneSpeed * maxBrakeZoneSpeed);
 
             if (isDangerZone)
@@ -311,7 +311,7 @@ namespace Controllers
                 {
                     // This is a counter rather than a flag, so overlapping brake zones keep the
                     // car slow until it has left all of them.
-                    isBrakeZone++;
+                    brakeZoneCount++;
                 }
             }
 
@@ -329,8 +329,8 @@ namespace Controllers
                 {
                     // The counter is clamped at zero in case the car exits a zone it was not
                     // counted in, for example one it entered before AI was on.
-                    if ((isBrakeZone = isBrakeZone - 1) < 0)
-                        isBrakeZone = 0;
+                    if ((brakeZoneCount = brakeZoneCount - 1) < 0)
+                        brakeZoneCount = 0;
                 }
             }
         }
