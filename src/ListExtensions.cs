@@ -17,7 +17,7 @@ public static class ListExtensions
 		int result = 0;
 		for (int i = 0; i < list.Count; i++)
 		{
-			if (((System.Object)list[i]) == null)
+			if (list[i] == null)
 			{
 				list.RemoveAt(i);
 				// Steps back after removal so the element shifted into slot i is checked too.

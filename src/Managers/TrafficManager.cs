@@ -209,7 +209,7 @@ namespace Managers
 				if (distance.sqrMagnitude > spawnDistanceMin * spawnDistanceMin)
                 {
                     // Raised one unit so the car does not spawn inside the ground.
-                    var car = Instantiate(carPrefabs[Random.Range(0, carPrefabs.Length)], waypoints[i].transform.position + Vector3.up, Quaternion.identity) as GameObject;
+                    var car = Instantiate(carPrefabs[Random.Range(0, carPrefabs.Length)], waypoints[i].transform.position + Vector3.up, Quaternion.identity);
                     car.transform.SetParent(carsParentTransform);
                     var neighbor = waypoints[i].GetRandomNeighbor();
                     // The car faces the neighbour it will drive to, matching the target passed to
@@ -244,7 +244,7 @@ namespace Managers
 
 				if (distance.sqrMagnitude > spawnDistanceMin * spawnDistanceMin)
                 {
-                    var car = Instantiate(carPrefabs[Random.Range(0, carPrefabs.Length)], parkPlaces[i].transform.position + Vector3.up, Quaternion.identity) as GameObject;
+                    var car = Instantiate(carPrefabs[Random.Range(0, carPrefabs.Length)], parkPlaces[i].transform.position + Vector3.up, Quaternion.identity);
                     car.transform.SetParent(carsParentTransform);
                     var carController = car.GetComponent<CarController>();
                     // Parked cars get AI off and no target.
@@ -277,7 +277,7 @@ namespace Managers
 
                 if (distance.sqrMagnitude > spawnHumanDistanceMin * spawnHumanDistanceMin) // То же для нижней границы расстояния до спавна
                 {
-                    var human = Instantiate(humanPrefabs[Random.Range(0, humanPrefabs.Length)], humanWaypoints[i].transform.position + Vector3.up, Quaternion.Euler(0, Random.Range(0.0f, 360.0f), 0)) as GameObject;
+                    var human = Instantiate(humanPrefabs[Random.Range(0, humanPrefabs.Length)], humanWaypoints[i].transform.position + Vector3.up, Quaternion.Euler(0, Random.Range(0.0f, 360.0f), 0));
                     human.transform.SetParent(humansParentTransform);
                     recentlyHumanWaypoints.Add(humanWaypoints[i]);
                     return; //Выходим из спавна
@@ -290,7 +290,7 @@ namespace Managers
         /// </summary>
         public void SpawnDeadHuman(Vector3 position, Quaternion rotation)
         {
-            var human = Instantiate(humanPrefabs[Random.Range(0, humanPrefabs.Length)], position, rotation) as GameObject;
+            Instantiate(humanPrefabs[Random.Range(0, humanPrefabs.Length)], position, rotation);
         }
 
         public bool IsHumanInCar(CarController car)
