@@ -37,7 +37,7 @@ public class UI_MenuController : MonoBehaviour {
 		SetGameState(GameState.menu);
 	}
 
-	private void OnLoad(bool a)
+	private void OnLoad(bool loaded)
 	{
 		canvasLoading.SetActive(false);
 	}
