@@ -8,8 +8,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One short test a job, through the example's scenes as the program joins them.</summary>
-public class JobTests : Play
+/// <summary>One short test a feature of the game, through the example's scenes as the program joins them.</summary>
+public class FeatureTests : Play
 {
     [Fact]
     public void Menu_ShowsLoadingUntilTheAdsReport_ThenSwitchesPanelsAndTabs()
